@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Destroy_By_Time : MonoBehaviour {
+	public float lifeTime;
+	void Start () 
+	{
+		// Destroys the whole object lifeTime seconds after Start.
+		Destroy(gameObject, lifeTime);
+	}
+
+}
