@@ -10,6 +10,7 @@ public class Bullet : MonoBehaviour {
 		Invoke("Destroy", 2);
 	}
 	void Update () {
+		transform.position += transform.forward * speed * Time.deltaTime;
 	}
 
 	private void Destroy()

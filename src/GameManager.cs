@@ -55,6 +55,8 @@ public class GameManager : Singleton<GameManager>
 	{
 		Time.timeScale = 1;
 		GameData.LoadData ();
+		GameTools.LoadAnalyticsLevels ();
+		currentLevelIndex = GameData.UnlockedLevel;
 		GameData.LogData ();
 
 		BackscreenAds = new List<IasBackscreenBannerDetails> ();

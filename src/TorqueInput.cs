@@ -1,0 +1,6 @@
+public enum TorqueInput
+{
+	Gas,
+	Brake,
+	Stop
+}
