@@ -123,7 +123,6 @@ public class ScriptTests : GameTest
 	[Fact]
 	public void TheTestCarsBulletsLeaveAtItsSpeedPlusFifty ()
 	{
-		Rigidbody bullet = null;
 		Host.Build (() =>
 		{
 			var car = Make ("Car", Vector3.zero);
@@ -137,7 +136,7 @@ public class ScriptTests : GameTest
 		});
 		Host.Axes ["Vertical"] = 1;
 		Host.Run (1.05f);
-		bullet = Object.FindObjectOfType<Bullet> ().rigidbody;
+		var bullet = Object.FindObjectOfType<Bullet> ().rigidbody;
 		Assert.Equal (70, bullet.velocity.z, 3);
 	}
 
