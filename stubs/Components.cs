@@ -45,17 +45,12 @@ namespace UnityEngine
 	{
 		private static HashSet<Tuple<BoxCollider, BoxCollider>> _touching = new HashSet<Tuple<BoxCollider, BoxCollider>> ();
 
-		private static BoxCollider[] Boxes ()
-		{
-			return Host._objects.Where (go => go.activeInHierarchy).SelectMany (go => go._components).OfType<BoxCollider> ().ToArray ();
-		}
-
 		/// <summary>Moves the rigidbodies, then sends OnTriggerEnter to both sides of each new overlap that has a trigger.</summary>
 		internal static void Step ()
 		{
-			foreach (var body in Host._objects.Where (go => go.activeInHierarchy).SelectMany (go => go._components).OfType<Rigidbody> ().ToArray ())
+			foreach (var body in Host.Active<Rigidbody> ())
 				body.transform.position += body.velocity * Time.fixedDeltaTime;
-			var boxes = Boxes ();
+			var boxes = Host.Active<BoxCollider> ();
 			var touching = new HashSet<Tuple<BoxCollider, BoxCollider>> ();
 			for (var i = 0; i < boxes.Length; i++)
 			{
@@ -83,7 +78,7 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit { distance = float.MaxValue };
 			var d = direction.normalized;
-			foreach (var box in Boxes ().Where (b => (layerMask & (1 << b.gameObject.layer)) != 0).Select (b => b.Box))
+			foreach (var box in Host.Active<BoxCollider> ().Where (b => (layerMask & (1 << b.gameObject.layer)) != 0).Select (b => b.Box))
 			{
 				float near = 0, far = maxDistance;
 				var inside = true;

@@ -76,7 +76,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T> () where T : Object
 		{
-			return Host._objects.Where (go => go.activeInHierarchy).SelectMany (go => go._components).OfType<T> ().FirstOrDefault ();
+			return Host.Active<T> ().FirstOrDefault ();
 		}
 	}
 

@@ -35,6 +35,12 @@ namespace UnityEngine
 		public static float FrameTime = 0.02f;
 		public static readonly Dictionary<string, float> Axes = new Dictionary<string, float> ();
 
+		/// <summary>The components of type T on the objects that are active in the scene.</summary>
+		internal static T[] Active<T> ()
+		{
+			return _objects.Where (go => go.activeInHierarchy).SelectMany (go => go._components).OfType<T> ().ToArray ();
+		}
+
 		public static void RegisterScene (string name, Action build) { _scenes [name] = build; }
 
 		/// <summary>A GameObject that is an asset, not in the scene: it gets no messages, and Instantiate clones it.</summary>
@@ -101,8 +107,7 @@ namespace UnityEngine
 			_tap = false;
 			var frameDelta = Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += frameDelta;
-			var scripts = _objects.Where (go => go.activeInHierarchy).SelectMany (go => go._components).OfType<MonoBehaviour> ()
-				.Where (s => s.enabled).ToArray ();
+			var scripts = Active<MonoBehaviour> ().Where (s => s.enabled).ToArray ();
 			foreach (var s in scripts.Where (s => !s._started))
 			{
 				s._started = true;
