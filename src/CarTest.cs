@@ -37,7 +37,7 @@ public class CarTest : MonoBehaviour {
 				_bullets[i].SetActive(true);
 				// Bullet speed is the car's speed plus 50 along the car's forward, so bullets
 				// never travel slower than 50.
-				_bullets[i].rigidbody.velocity = (rigidbody.velocity.magnitude + 50) * transform.TransformDirection(Vector3.forward);
+				_bullets[i].GetComponent<Rigidbody>().velocity = (GetComponent<Rigidbody>().velocity.magnitude + 50) * transform.TransformDirection(Vector3.forward);
 				break;
 			}
 		}

@@ -170,8 +170,8 @@ public class GameData
 		"Touch Tutorial Is {3}\n" +
 		"Tilt Tutorial Is {4}\n" +
 		"Unlocked Level: {5}",
-			sounds == 0 ? "On" : "Off",
-			sounds == 0 ? "On" : "Off",
+			sounds == 1 ? "On" : "Off",
+			music == 1 ? "On" : "Off",
 			control == 0 ? "Tilt" : "Touch",
 			touchTutorialShown ? "Shown" : "Not Shown",
 			tiltTutorialShown ? "Shown" : "Not Shown",

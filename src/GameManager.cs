@@ -93,6 +93,7 @@ public class GameManager : Singleton<GameManager>
 		// On a network error or empty body the coroutine stops and BackscreenAdsReady stays false.
 		if (!string.IsNullOrEmpty (jsonWWW.error) || string.IsNullOrEmpty (jsonWWW.text))
 		{
+			jsonWWW.Dispose ();
 			yield break;
 		}
 
@@ -125,7 +126,12 @@ public class GameManager : Singleton<GameManager>
 	{
 		var jsonWWW = new WWW (JsonUrl);
 		yield return jsonWWW;
-		// Unlike the backscreen fetch, this one has no error check before parsing.
+		// On a network error or empty body the coroutine stops and MainAdsReady stays false.
+		if (!string.IsNullOrEmpty (jsonWWW.error) || string.IsNullOrEmpty (jsonWWW.text))
+		{
+			jsonWWW.Dispose ();
+			yield break;
+		}
 		var rootNode = JSON.Parse (jsonWWW.text);
 		var sorted = SortJsonAscending (rootNode);
 			

@@ -52,7 +52,7 @@ public class PlayerCar : MonoBehaviour
 		transform.rotation = Quaternion.Euler (0, transform.eulerAngles.y, 0);
 		torqueInput = TorqueInput.Stop;
 		carControl.vertical = 0;
-		rigidbody.velocity = Vector3.zero;
+		GetComponent<Rigidbody> ().velocity = Vector3.zero;
 	}
 
 	public void SetSoundVolume ()

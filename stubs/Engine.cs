@@ -87,7 +87,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get { return (Transform)_components [0]; } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
 		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy { get { return _activeSelf && !_destroyed && (!transform.parent || transform.parent.gameObject.activeInHierarchy); } }
 
@@ -130,7 +129,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		internal bool _awoken, _started, _on;
 		public Transform transform { get { return gameObject.transform; } }
-		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public T GetComponent<T> () where T : class { return gameObject.GetComponent<T> (); }
 		public Component GetComponent (Type type) { return gameObject.GetComponent (type); }
 		public bool CompareTag (string tag) { return gameObject.tag == tag; }

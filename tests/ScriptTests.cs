@@ -136,7 +136,7 @@ public class ScriptTests : GameTest
 		});
 		Host.Axes ["Vertical"] = 1;
 		Host.Run (1.05f);
-		var bullet = Object.FindObjectOfType<Bullet> ().rigidbody;
+		var bullet = Object.FindObjectOfType<Bullet> ().GetComponent<Rigidbody> ();
 		Assert.Equal (70, bullet.velocity.z, 3);
 	}
 
