@@ -58,9 +58,9 @@ public class GamePlayButtons : MonoBehaviour
 
 			// Remembers whether the gun sound was playing so Resume restarts only a sound it
 			// stopped.
-			if (((AudioSource)PlayerCar.Instance.gunAnimator.GetComponent (typeof(AudioSource))).isPlaying)
+			if (PlayerCar.Instance.gunAnimator.GetComponent<AudioSource> ().isPlaying)
 			{
-				((AudioSource)PlayerCar.Instance.gunAnimator.GetComponent (typeof(AudioSource))).Stop ();
+				PlayerCar.Instance.gunAnimator.GetComponent<AudioSource> ().Stop ();
 				_audioPaused = true;
 			}
 
@@ -78,7 +78,7 @@ public class GamePlayButtons : MonoBehaviour
 		case "Resume":
 			if (_audioPaused)
 			{
-				((AudioSource)PlayerCar.Instance.gunAnimator.GetComponent (typeof(AudioSource))).Play ();
+				PlayerCar.Instance.gunAnimator.GetComponent<AudioSource> ().Play ();
 				_audioPaused = false;
 			}
 

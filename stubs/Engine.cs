@@ -115,7 +115,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T> () where T : class { return _components.OfType<T> ().FirstOrDefault (); }
-		public Component GetComponent (Type type) { return _components.FirstOrDefault (type.IsInstanceOfType); }
 
 		public void SetActive (bool value)
 		{
@@ -130,7 +129,6 @@ namespace UnityEngine
 		internal bool _awoken, _started, _on;
 		public Transform transform { get { return gameObject.transform; } }
 		public T GetComponent<T> () where T : class { return gameObject.GetComponent<T> (); }
-		public Component GetComponent (Type type) { return gameObject.GetComponent (type); }
 		public bool CompareTag (string tag) { return gameObject.tag == tag; }
 	}
 
