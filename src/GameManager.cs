@@ -141,20 +141,20 @@ public class GameManager : Singleton<GameManager>
 
 		foreach (JSONNode node in sorted)
 		{
-			var sloturl = node["adurl"];
-			var slotimg = node["imgurl"];
-			var slotid = node["slotid"];
+			var sloturl = (string)node["adurl"];
+			var slotimg = (string)node["imgurl"];
+			var slotid = (string)node["slotid"];
 
-			if (((string)sloturl).Contains (BundleId))
+			if (sloturl.Contains (BundleId))
 				continue;
 			
-			var imgWww = new WWW ((string)slotimg);
+			var imgWww = new WWW (slotimg);
 			yield return imgWww;	
 
 			mainAdsContainer.Add (new IasMainBannerDetails (
-				(string)sloturl,
+				sloturl,
 				imgWww.texture,
-				Int32.Parse (((string)slotid)[0].ToString ())));
+				Int32.Parse (slotid[0].ToString ())));
 
 
 			imgWww.Dispose ();
@@ -193,7 +193,7 @@ public class GameManager : Singleton<GameManager>
 
 		while (true)
 		{
-			var tempList = mainList.Where (iasMainBannerDetailse => iasMainBannerDetailse.SlotId == currentIndex).ToList ();
+			var tempList = mainList.Where (details => details.SlotId == currentIndex).ToList ();
 			if (tempList.Count > 0)
 			{
 				splittedList.Add (tempList);
@@ -226,7 +226,7 @@ public class GameManager : Singleton<GameManager>
 			return BackscreenAds [id - 1].AdTexture;
 		}
 		var randomCount = UnityEngine.Random.Range (0, MainAds [id].Count);
-		url = (MainAds [id] [randomCount].AdUrl);
+		url = MainAds [id] [randomCount].AdUrl;
 		return MainAds [id] [randomCount].AdTexture;
 	}
 
