@@ -22,7 +22,7 @@ public class BulletPool : MonoBehaviour
 		for (var i = 0; i < pool.Count; i++)
 		{
 			// Uses the first inactive bullet. When all are active, the shot is skipped.
-			if (pool[i].activeInHierarchy != true)
+			if (!pool[i].activeInHierarchy)
 			{
 				pool[i].transform.localPosition = Vector3.zero;
 				pool[i].transform.localRotation = Quaternion.identity;

@@ -30,7 +30,7 @@ public class CarTest : MonoBehaviour {
 	{
 		for (var i = 0; i < _bullets.Count; i++)
 		{
-			if (_bullets[i].activeInHierarchy != true)
+			if (!_bullets[i].activeInHierarchy)
 			{
 				_bullets[i].transform.localPosition = Vector3.zero;
 				_bullets[i].transform.localRotation = Quaternion.identity;
