@@ -48,7 +48,7 @@ public class GameData
 		get { return cONTROL; }
 	}
 
-	public static string FIrstTime {
+	public static string FIRST_TIME {
 		get { return fIRST_TIME; }
 	}
 
@@ -157,7 +157,7 @@ public class GameData
 		Singleton<MainAudio>.Instance.Volume (music);
 		control = PlayerPrefs.GetInt (CONTROL, 0);
 		// firstTime is true while the stored value is 0, its default.
-		firstTime = PlayerPrefs.GetInt (FIrstTime, 0) == 0;
+		firstTime = PlayerPrefs.GetInt (FIRST_TIME, 0) == 0;
 		playerCarIndex = PlayerPrefs.GetInt (PLAYER_CAR_INDEX, 0);
 		firstLevelIntroShown = PlayerPrefs.GetInt (FIRST_LEVEL_INTRO_SHOWN_SAVE_NAME, 0) == 1;
 	}
