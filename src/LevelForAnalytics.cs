@@ -7,7 +7,7 @@ public struct LevelForAnalytics
 {
 	public int Number;
 	
-	private int _count;
+	private int _loseCount;
 	private int _restartCount;
 
 	private string _loseCountSaveName;
@@ -15,7 +15,7 @@ public struct LevelForAnalytics
 
 	public LevelForAnalytics(int number)
 	{
-		_count = 0;
+		_loseCount = 0;
 		_restartCount = 0;
 		Number = number;
 		// The level number is part of both save keys, so each level keeps its own counters.
@@ -25,7 +25,7 @@ public struct LevelForAnalytics
 
 	public void Load()
 	{
-		_count = PlayerPrefs.GetInt(_loseCountSaveName, 0);
+		_loseCount = PlayerPrefs.GetInt(_loseCountSaveName, 0);
 		_restartCount = PlayerPrefs.GetInt(_restartCountSaveName, 0);
 	}
 
@@ -34,10 +34,10 @@ public struct LevelForAnalytics
 	/// </summary>
 	public void SetGameOverCount()
 	{
-		_count++;
-		PlayerPrefs.SetInt(_loseCountSaveName, _count);
-		GameTools.Log("Level "+ Number + ", Lost "+ _count + " Times");
-		GoogleAnalytics.Instance.LogScreen("Level " + Number + ", Lost " + _count + " Times");
+		_loseCount++;
+		PlayerPrefs.SetInt(_loseCountSaveName, _loseCount);
+		GameTools.Log("Level "+ Number + ", Lost "+ _loseCount + " Times");
+		GoogleAnalytics.Instance.LogScreen("Level " + Number + ", Lost " + _loseCount + " Times");
 	}
 
 	public void SetRestartCount()
